@@ -8,12 +8,12 @@ using Xunit;
 using CustomGameSettings = CustomGameManager.CustomGameSettings;
 
 // One class, so that the tests, which share the scripts' static state, run one at a time.
-public class JobTests : IDisposable
+public class GameTests : IDisposable
 {
     static readonly string[] Fields = { "GridSize", "BacteriaBonusPower", "StartingPower", "DosagesPerTurn", "TurnsToWin", "ResearchPerLevel", "MinPower", "Clumpiness", "ResilientSpawnChance" };
     readonly StringWriter log = new StringWriter();
 
-    public JobTests()
+    public GameTests()
     {
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         Console.SetOut(log);
